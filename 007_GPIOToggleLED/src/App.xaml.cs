@@ -1,0 +1,9 @@
+namespace GPIO_ToggleLED
+{
+    /// <summary>
+    /// Interaction logic for App.xaml
+    /// </summary>
+    public partial class App
+    {
+    }
+}

@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace SPIADC
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,13 @@
+using Windows.Devices.Display.Core;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace SPIPressure
+{
+	/// <summary>
+	/// Interaction logic for App.xaml
+	/// </summary>
+	public partial class App : Application
+	{
+	}
+}
