@@ -8,6 +8,12 @@ namespace GPIO_ToggleLED
     /// </summary>
     public partial class MainWindow : Window
     {
+        public MainWindow()
+        {
+            InitializeComponent();
+            GPIOSetUp();
+        }
+
         public void GPIOSetUp()
         {
             PinValue[] mode = { PinValue.Low, PinValue.High };
