@@ -1,13 +1,8 @@
 using System;
 using Windows.Foundation;
-using Windows.Foundation.Collections;
-using Windows.ApplicationModel.Activation;
-using Windows.UI;
-using Windows.UI.Text;
 using Windows.Storage.Streams;
 using Windows.Devices.SerialCommunication;
 using Windows.Devices.Enumeration;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace Ixnorel.SparkFunSerLCD
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using Windows.Devices.Gpio;
-using Windows.System;
 
 namespace GPIO_ToggleLED
 {

@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using Windows.Devices.Enumeration;
 using Windows.Devices.Spi;
-using System.Runtime.InteropServices.WindowsRuntime;
 
 namespace Ixnorel.MCP3002
 {

@@ -1,12 +1,8 @@
 using System;
 using System.Threading;
-using Windows.ApplicationModel.Core;
 using Windows.Devices.Enumeration;
 using Windows.Devices.I2c;
-using Windows.System.Threading;
-using Windows.UI.Core;
 using Windows.Foundation;
-using Windows.System;
 
 namespace Ixnorel.SHTC3
 {

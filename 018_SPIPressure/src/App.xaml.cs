@@ -1,4 +1,3 @@
-using Windows.Devices.Display.Core;
 using System.Windows;
 using System.Windows.Controls;
 
