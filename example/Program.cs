@@ -33,10 +33,11 @@ if (lcd.LCDstatus())
     Console.WriteLine("LCD got: " + BitConverter.ToString(Board.Written("UART1", 0)));
 }
 
-// Prints the part's readings, or its NOT Ready status with the reason, and returns what it printed.
+// Prints the part's readings, or its NOT Ready status with the reason, and returns the readings
+// or "NOT Ready" for the LCD.
 static string Report(string part, bool ready, string connectionError, Func<string> read)
 {
-    string text = ready ? read() : "NOT Ready: " + connectionError;
-    Console.WriteLine(part + ": " + text);
+    string text = ready ? read() : "NOT Ready";
+    Console.WriteLine(part + ": " + (ready ? text : text + ": " + connectionError));
     return text;
 }
