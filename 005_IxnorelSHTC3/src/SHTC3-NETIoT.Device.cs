@@ -6,8 +6,11 @@ namespace Ixnorel.SHTC3
     public partial class SHTC3
     {
         private const int SHTC3_ADDR = 0x70;
-        // Measure, temperature first, normal mode
-        private const ushort SHTC3_CMD_TRIG_T_RH_POLLING_NM_CS_EN = 0x7866;
+        // Measure, temperature first, normal mode, clock stretching enabled: the read waits
+        // for the result
+        private const ushort SHTC3_CMD_TRIG_T_RH_POLLING_NM_CS_EN = 0x7CA2;
+        // The same, humidity first
+        private const ushort SHTC3_CMD_TRIG_RH_T_POLLING_NM_CS_EN = 0x5C24;
         private const ushort SHTC3_CMD_SOFT_RESET = 0x805D;
 
         private I2cDevice I2cdevice;

@@ -13,16 +13,16 @@ namespace Ixnorel.SHTC3
             // come from two separate measurements.
             this.write(SHTC3_CMD_TRIG_T_RH_POLLING_NM_CS_EN);
             var t = (int)this.read(3);
-            // Scales the extracted field onto the range -45 to 130 °C; a field value of 0 gives
-            // -45.
-            this.lastT = 175 * ((double)((t >> 8) & 0xFF) / 65535) - 45;
+            // The first two of the three bytes are the reading (the third is its CRC). Scales it
+            // onto the range -45 to 130 °C; a reading of 0 gives -45.
+            this.lastT = 175 * ((double)((t >> 8) & 0xFFFF) / 65535) - 45;
             return this.lastT;
         }
         public double ReadHumidity()
         {
-            this.write(SHTC3_CMD_TRIG_T_RH_POLLING_NM_CS_EN);
+            this.write(SHTC3_CMD_TRIG_RH_T_POLLING_NM_CS_EN);
             int t = (int)this.read(3);
-            this.humidity = 100 * ((double)(t & 0xFF) / 65535);
+            this.humidity = 100 * ((double)((t >> 8) & 0xFFFF) / 65535);
             return this.humidity;
         }
         public void HumiditySensorSoftReset()
