@@ -5,14 +5,16 @@ namespace Ixnorel.TMP102
     public class TMP102
     {
         public string connectionError;
+        private I2cDevice sensorTMP102;
         public async void TMP102I2CInit(string I2Cport, bool I2CBusShared, byte addr)
         {
             // On a shared bus this method opens no device.
             if (!I2CBusShared)
             {
                 // First set up the I2C bus to communicate with the sensor
-                I2cConnectionSettings i2CConnectionSettings = new(1, (int)addr);
-                var device = I2cDevice.Create(i2CConnectionSettings);
+                // "I2C1" names bus 1
+                I2cConnectionSettings i2CConnectionSettings = new(int.Parse(I2Cport.Substring(3)), (int)addr);
+                sensorTMP102 = I2cDevice.Create(i2CConnectionSettings);
             }
 
             return;
