@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Windows.Foundation;
 using Windows.Storage.Streams;
 using Windows.Devices.SerialCommunication;
@@ -13,6 +14,9 @@ namespace Ixnorel.SparkFunSerLCD
         /// </summary>
         public SerialDevice UartPort;
         public string connectionError;
+        // Every command stores to the same UartPort output stream, so each waits here until the
+        // one before it has stored its bytes.
+        private readonly SemaphoreSlim lcdWriterLock = new SemaphoreSlim(1, 1);
         /// <summary>
         /// async void cannot be awaited, so a caller cannot tell when setup has finished; LCDOn and
         /// ClearLCD run only after UartInitialize completes and UartPort is set.
@@ -22,8 +26,8 @@ namespace Ixnorel.SparkFunSerLCD
             await UartInitialize(uartPort);
             if (UartPort != null)
             {
-                // LCDOn and ClearLCD are async void too and are not awaited here, so both start
-                // their writes without waiting for the other to finish.
+                // LCDOn and ClearLCD are async void too and are not awaited here; lcdWriterLock
+                // makes ClearLCD store its bytes after LCDOn's.
                 LCDOn();
                 ClearLCD();
             }
@@ -37,20 +41,28 @@ namespace Ixnorel.SparkFunSerLCD
             // succeeds are dropped without an error.
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                // Every command is three bytes: 0xFE, a command byte, then 0x0D. Only the middle
-                // byte differs between the command methods.
-                byte[] LCDBuffClear = new byte[3] { 0xFE, 0x01, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    // Every command is three bytes: 0xFE, a command byte, then 0x0D. Only the middle
+                    // byte differs between the command methods.
+                    byte[] LCDBuffClear = new byte[3] { 0xFE, 0x01, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffClear);
-                // StoreAsync sends what is in the writer's buffer; WriteBytes alone sends nothing.
-                await datawriter.StoreAsync();
-                // Detaching leaves the output stream open, so later commands can attach their own
-                // writer to the same port. Without it, disposing the writer would also close the
-                // stream.
-                datawriter.DetachStream();
+                    datawriter.WriteBytes(LCDBuffClear);
+                    // StoreAsync sends what is in the writer's buffer; WriteBytes alone sends nothing.
+                    await datawriter.StoreAsync();
+                    // Detaching leaves the output stream open, so later commands can attach their own
+                    // writer to the same port. Without it, disposing the writer would also close the
+                    // stream.
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
 
@@ -60,14 +72,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0E, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0E, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOn);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
+                    datawriter.WriteBytes(LCDBuffOn);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -76,14 +96,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0C, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0C, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOn);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
+                    datawriter.WriteBytes(LCDBuffOn);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
 
@@ -93,14 +121,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuff = new byte[3] { 0xFE, 0x0D, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuff = new byte[3] { 0xFE, 0x0D, 0x0D };
 
-                datawriter.WriteBytes(LCDBuff);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
+                    datawriter.WriteBytes(LCDBuff);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -109,15 +145,23 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                // This sends the same bytes as LCDCursorOff.
-                byte[] LCDBuff = new byte[3] { 0xFE, 0x0C, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    // This sends the same bytes as LCDCursorOff.
+                    byte[] LCDBuff = new byte[3] { 0xFE, 0x0C, 0x0D };
 
-                datawriter.WriteBytes(LCDBuff);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
+                    datawriter.WriteBytes(LCDBuff);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -125,15 +169,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0F, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOn = new byte[3] { 0xFE, 0x0F, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOn);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOn);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
 
@@ -142,15 +193,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOff = new byte[3] { 0xFE, 0x08, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOff = new byte[3] { 0xFE, 0x08, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOff);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOff);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -158,15 +216,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOff = new byte[3] { 0xFE, 0x1C, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOff = new byte[3] { 0xFE, 0x1C, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOff);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOff);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -174,15 +239,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOff = new byte[3] { 0xFE, 0x18, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOff = new byte[3] { 0xFE, 0x18, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOff);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOff);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -190,15 +262,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOn = new byte[3] { 0xFE, 0x14, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOn = new byte[3] { 0xFE, 0x14, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOn);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOn);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
 
@@ -206,15 +285,22 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                byte[] LCDBuffOn = new byte[3] { 0xFE, 0x10, 0x0D };
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    byte[] LCDBuffOn = new byte[3] { 0xFE, 0x10, 0x0D };
 
-                datawriter.WriteBytes(LCDBuffOn);
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
-
+                    datawriter.WriteBytes(LCDBuffOn);
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -222,17 +308,25 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                // Setup the write object
-                DataWriter datawriter;
-                String dataString;
-                datawriter = new DataWriter(UartPort.OutputStream);
-                dataString = outputString;
-                // WriteString returns the number of bytes written. The result is kept in a
-                // variable that is never read.
-                UInt32 testdatalength = datawriter.WriteString(dataString);
+                await lcdWriterLock.WaitAsync();
+                try
+                {
+                    // Setup the write object
+                    DataWriter datawriter;
+                    String dataString;
+                    datawriter = new DataWriter(UartPort.OutputStream);
+                    dataString = outputString;
+                    // WriteString returns the number of bytes written. The result is kept in a
+                    // variable that is never read.
+                    UInt32 testdatalength = datawriter.WriteString(dataString);
 
-                await datawriter.StoreAsync();
-                datawriter.DetachStream();
+                    await datawriter.StoreAsync();
+                    datawriter.DetachStream();
+                }
+                finally
+                {
+                    lcdWriterLock.Release();
+                }
             }
         }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Threading;
 using Windows.Devices.Enumeration;
 using Windows.Devices.SerialCommunication;
 using Windows.Storage.Streams;
@@ -31,6 +32,9 @@ namespace Ixnorel.SparkFunSerLCD
 
 		public SerialDevice UartPort;
 		private DataWriter lcdUARTDataWriter;
+		// The writers share lcdUARTDataWriter, so each waits here until the one before it has
+		// stored its bytes.
+		private readonly SemaphoreSlim lcdWriterLock = new SemaphoreSlim(1, 1);
 		private bool lcdReady = false;
 		public String connectionError = "";
 
@@ -84,96 +88,208 @@ namespace Ixnorel.SparkFunSerLCD
 		// Function to clear the LCD.
 		public async void ClearLCD()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDCLEAR);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDCLEAR);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDCursorOn()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDCURON);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDCURON);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDCursorOff()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDCUROFF);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDCUROFF);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDBlinkOn()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDBLINKON);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDBLINKON);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDBlinkOff()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDBLINKOFF);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDBLINKOFF);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDOn()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDVISUALON);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDVISUALON);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDOff()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDVISUALOFF);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDVISUALOFF);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		// Function to physically scroll the display right or left
 		public async void LCDScrollRight()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDSCROLLRIGHT);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDSCROLLRIGHT);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDScrollLeft()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDSCROLLLEFT);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDSCROLLLEFT);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		// Functions to move the cursor one space left or right
 		public async void LCDMoveCursorRight1()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDMOVECURR1);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDMOVECURR1);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDMoveCursotLeft1()
 		{
-			lcdUARTDataWriter.WriteBytes(LCDMOVECURL1);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDMOVECURL1);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDWriteString(String outputString)
 		{
-			// Writes at the current cursor position, with no line selected first.
-			lcdUARTDataWriter.WriteString(outputString);
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				// Writes at the current cursor position, with no line selected first.
+				lcdUARTDataWriter.WriteString(outputString);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDWriteStringLine1(String outputString)
 		{
-			// The line command goes first, so the text starts at the beginning of line 1.
-			lcdUARTDataWriter.WriteBytes(LCDLINE1);    // move to line 1 of lcd
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				// The line command goes first, so the text starts at the beginning of line 1.
+				lcdUARTDataWriter.WriteBytes(LCDLINE1);    // move to line 1 of lcd
+				await lcdUARTDataWriter.StoreAsync();
 
-			lcdUARTDataWriter.WriteString(outputString);
-			await lcdUARTDataWriter.StoreAsync();
+				lcdUARTDataWriter.WriteString(outputString);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		public async void LCDWriteStringLine2(String outputString)
 		{
-			lcdUARTDataWriter.WriteBytes(LCDLINE2);    // move to line 2 of lcd
-			await lcdUARTDataWriter.StoreAsync();
+			await lcdWriterLock.WaitAsync();
+			try
+			{
+				lcdUARTDataWriter.WriteBytes(LCDLINE2);    // move to line 2 of lcd
+				await lcdUARTDataWriter.StoreAsync();
 
-			lcdUARTDataWriter.WriteString(outputString);
-			await lcdUARTDataWriter.StoreAsync();
+				lcdUARTDataWriter.WriteString(outputString);
+				await lcdUARTDataWriter.StoreAsync();
+			}
+			finally
+			{
+				lcdWriterLock.Release();
+			}
 		}
 
 		/// <summary>
