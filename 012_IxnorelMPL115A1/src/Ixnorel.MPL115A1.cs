@@ -17,7 +17,8 @@ namespace Ixnorel.MPL115A1
         private double b2;
         private double c12;
 
-        private bool MPL115A1Ready = false;
+        // volatile, so a thread that sees it true also sees the coefficients set before it.
+        private volatile bool MPL115A1Ready = false;
 
         public MPL115A1(string SPI_Port, int frequency, int SPI_Chip_Select, bool SPI_Bus_Shared)
         {
@@ -26,8 +27,8 @@ namespace Ixnorel.MPL115A1
 
         /// <summary>
         /// async void: the constructor returns before this finishes, so MPL115A1Status stays false
-        /// until the SPI device is open. Failures before the device is assigned are caught and
-        /// stored in connectionError.
+        /// until the SPI device is open and its coefficients are read. Failures before the device
+        /// is assigned are caught and stored in connectionError.
         /// </summary>
         private async void MPL115A1SPISetup(string SPI_Port, int frequency, int SPI_Chip_Select, bool SPI_Bus_Shared)
         {
@@ -62,8 +63,6 @@ namespace Ixnorel.MPL115A1
             //Now SPI is initialized. Get A0, B1, B2 and C12 parameters
             if (sensorMPL115A1 != null)
             {
-                MPL115A1Ready = true;
-
                 // Each register address is followed by a 0x00 byte that clocks out its reply. The
                 // reply bytes therefore land at the odd indexes 1 to 15. The trailing 0x00 clocks
                 // out the last byte.
@@ -146,6 +145,9 @@ namespace Ixnorel.MPL115A1
                     c12Int = (-1) * c12Int;
                 }
                 c12 = (double)c12Int / 4194303;             //Full range value is 22 bits
+
+                // Ready only now that the coefficients are in place.
+                MPL115A1Ready = true;
             }
         }
 
