@@ -114,8 +114,9 @@ namespace GPIO_InputInterrupt
             {
                 return;
             }
-            this.txtStatus.Text = "Interrupt Count: " + this.myCounter.Read().Count.ToString()
-                + " Relative time:  " + this.myCounter.Read().RelativeTime.ToString();
+            var count = this.myCounter.Read();
+            this.txtStatus.Text = "Interrupt Count: " + count.Count.ToString()
+                + " Relative time:  " + count.RelativeTime.ToString();
         }
 
         private void btnReadData_Click(object sender, RoutedEventArgs e)
