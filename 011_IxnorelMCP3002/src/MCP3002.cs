@@ -18,7 +18,7 @@ namespace Ixnorel.MCP3002
         private byte[] DiffCh0NCh1P = { 0b01011000, 0 };
 
 
-        private bool MPC3002Ready = false;
+        private bool MCP3002Ready = false;
 
         public string connectionError = "";
 
@@ -29,12 +29,12 @@ namespace Ixnorel.MCP3002
             bool SPI_Bus_Shared
             )
         {
-            MPC3002SPISetup(SPI_Port, frequency, SPI_Chip_Select, SPI_Bus_Shared);
+            MCP3002SPISetup(SPI_Port, frequency, SPI_Chip_Select, SPI_Bus_Shared);
         }
 
         //SPI Setup for raspberry Pi default SPI0 needs to be set up in raspie-config
 	    //SPI connected to ADC 
-        private async void MPC3002SPISetup(
+        private async void MCP3002SPISetup(
             string SPI_Port,
             int frequency,
             int SPI_Chip_Select,
@@ -71,14 +71,14 @@ namespace Ixnorel.MCP3002
             // Ready is set only when a device was opened; after a failure it stays false and the
             // read methods return 0.
             if(adcMCP3002!=null)
-                MPC3002Ready = true;
+                MCP3002Ready = true;
         }
 
 
         public int ReadChannel0()
         {
            
-                if (MPC3002Ready)
+                if (MCP3002Ready)
                 {
                     byte[] readBuffer = new byte[2];
                     adcMCP3002.TransferFullDuplex(Channel0, readBuffer);
@@ -99,7 +99,7 @@ namespace Ixnorel.MCP3002
         public int ReadChannel1()
         {
 
-            if (MPC3002Ready)
+            if (MCP3002Ready)
             {
                 byte[] readBuffer = new byte[2];
                 adcMCP3002.TransferFullDuplex(Channel1, readBuffer);
@@ -119,7 +119,7 @@ namespace Ixnorel.MCP3002
         public int ReadDiff()
         {
 
-            if (MPC3002Ready)
+            if (MCP3002Ready)
             {
                 byte[] readBuffer = new byte[2];
 
@@ -157,7 +157,7 @@ namespace Ixnorel.MCP3002
         /// </summary>
         public bool MCP3002Status()
         {
-            return MPC3002Ready;
+            return MCP3002Ready;
         }
 
     }
