@@ -313,12 +313,8 @@ namespace Ixnorel.SparkFunSerLCD
                 {
                     // Setup the write object
                     DataWriter datawriter;
-                    String dataString;
                     datawriter = new DataWriter(UartPort.OutputStream);
-                    dataString = outputString;
-                    // WriteString returns the number of bytes written. The result is kept in a
-                    // variable that is never read.
-                    UInt32 testdatalength = datawriter.WriteString(dataString);
+                    datawriter.WriteString(outputString);
 
                     await datawriter.StoreAsync();
                     datawriter.DetachStream();
@@ -335,13 +331,10 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                String dataString;
-
-                dataString = outputString;
                 // Prefixes exactly twenty spaces before the text, so the text lands after those
                 // twenty columns; a longer string runs on past them. Nothing is sent when the port
                 // is null.
-                LCDWriteString("                    " + dataString);
+                LCDWriteString("                    " + outputString);
             }
         }
         ///////////////////////////////////////////////////////////////
@@ -349,13 +342,9 @@ namespace Ixnorel.SparkFunSerLCD
         {
             if (UartPort != null)
             {
-                String dataString;
-
-                dataString = outputString;
-
                 // Writes the text at the current cursor position with no padding, so on its own it
                 // does not move the text to a particular line.
-                LCDWriteString(dataString);
+                LCDWriteString(outputString);
 
             }
         }

@@ -129,9 +129,8 @@ namespace GPIO_InputInterrupt
             // since the previous click.
             var change = this.myReader.GetAllItems();
             this.txtStatus.Text = "";
-            foreach (var element in change)
+            foreach (GpioChangeRecord record in change)
             {
-                GpioChangeRecord record = element;
                 this.txtStatus.Text += "Time: " + record.RelativeTime.ToString() + " Edge Type: " + record.Edge.ToString() + "\n";
             }
                 

@@ -50,10 +50,7 @@ namespace Ixnorel.MPL115A1
                 var deviceInfo = await DeviceInformation.FindAllAsync(advancedQueryString);
                 // If no SPI controller matches SPI_Port, deviceInfo is empty and indexing it
                 // throws. That exception is caught below and its message stored.
-                SpiDevice device = await SpiDevice.FromIdAsync(deviceInfo[0].Id, settings);
-
-                // Assign the initialized SPI device to the class-level variable.
-                sensorMPL115A1 = device;
+                sensorMPL115A1 = await SpiDevice.FromIdAsync(deviceInfo[0].Id, settings);
             }
             catch (Exception sensorException)
             {

@@ -34,10 +34,8 @@ namespace PWMMotor
                 string deviceSelector = PwmController.GetDeviceSelector("PWM3");
 
                 var devices = await DeviceInformation.FindAllAsync(deviceSelector);
-                DeviceInformationCollection ignored = devices;
                 // Takes the first match; an empty result throws here and the pin boxes stay blank.
-                var pwmController = await PwmController.FromIdAsync(ignored[0].Id);
-                myPWMController = pwmController;
+                myPWMController = await PwmController.FromIdAsync(devices[0].Id);
 
                 txtPinCount.Text = myPWMController.PinCount.ToString();
                 txtMinFreq.Text = myPWMController.MinFrequency.ToString();

@@ -32,8 +32,7 @@ namespace SPIPressure
 				};
 
 				string SPI = SpiDevice.GetDeviceSelector("SPI2");
-				var devices1 = await DeviceInformation.FindAllAsync(SPI);
-				var devices = devices1;
+				var devices = await DeviceInformation.FindAllAsync(SPI);
 				// If no device is found, devices[0] throws, and the catch below shows the message.
 				myPressureSensor = await SpiDevice.FromIdAsync(devices[0].Id, SPIsettings);
 
