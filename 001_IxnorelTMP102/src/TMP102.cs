@@ -13,7 +13,7 @@ namespace Ixnorel.TMP102
             {
                 // First set up the I2C bus to communicate with the sensor
                 // "I2C1" names bus 1
-                I2cConnectionSettings i2CConnectionSettings = new(int.Parse(I2Cport.Substring(3)), (int)addr);
+                I2cConnectionSettings i2CConnectionSettings = new(int.Parse(I2Cport.Substring(3)), addr);
                 sensorTMP102 = I2cDevice.Create(i2CConnectionSettings);
             }
 

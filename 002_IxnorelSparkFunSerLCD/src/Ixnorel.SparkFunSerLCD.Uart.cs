@@ -28,7 +28,7 @@ namespace Ixnorel.SparkFunSerLCD
             {
                 // The display's serial format is 9600 8N1.
                 UartPort.BaudRate = 9600;
-                UartPort.DataBits = (ushort)8;
+                UartPort.DataBits = 8;
                 UartPort.Parity = SerialParity.None;
                 UartPort.StopBits = SerialStopBitCount.One;
                 UartPort.Handshake = SerialHandshake.None;

@@ -93,7 +93,7 @@ namespace Ixnorel.MPL115A1
                     a0Int = (-1) * a0Int;
                     a0Frac = (-1) * a0Frac;
                 }
-                a0 = (double)a0Int + (double)a0Frac / 8.0;
+                a0 = a0Int + a0Frac / 8.0;
 
                 bool NegB1 = false;
                 if ((a0MinusB1 & 0x8000) == 0x8000)
@@ -110,7 +110,7 @@ namespace Ixnorel.MPL115A1
                     b1Int = (-1) * b1Int;
                     b1Frac = (-1) * b1Frac;
                 }
-                b1 = (double)b1Int + (double)b1Frac / 8192.0;
+                b1 = b1Int + b1Frac / 8192.0;
 
                 bool NegB2 = false;
                 if ((b2 & 0x8000) == 0x8000)
@@ -127,7 +127,7 @@ namespace Ixnorel.MPL115A1
                     b2Int = (-1) * b2Int;
                     b2Frac = (-1) * b2Frac;
                 }
-                this.b2 = (double)b2Int + (double)b2Frac / 16384.0;
+                this.b2 = b2Int + b2Frac / 16384.0;
 
                 bool NegC12 = false;
                 if ((c12Number & 0x8000) == 0x8000)

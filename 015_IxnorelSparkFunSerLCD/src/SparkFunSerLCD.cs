@@ -66,7 +66,7 @@ namespace Ixnorel.SparkFunSerLCD
 				// These settings must match the display's serial format of 9600 8N1, or it shows
 				// garbage.
 				UartPort.BaudRate = 9600;
-				UartPort.DataBits = (ushort)8;
+				UartPort.DataBits = 8;
 				UartPort.Parity = SerialParity.None;
 				UartPort.StopBits = SerialStopBitCount.One;
 				UartPort.Handshake = SerialHandshake.None;

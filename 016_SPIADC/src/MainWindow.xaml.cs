@@ -81,13 +81,13 @@ namespace SPIADC
             // The radio buttons share one group, so at most one of these branches writes the text.
             if (rb3v.IsChecked == true)
             {
-                txtChannel0Result.Text = Math.Round(((float)outresult / 1024.0 * 3.3), 2).ToString();
+                txtChannel0Result.Text = Math.Round((outresult / 1024.0 * 3.3), 2).ToString();
             }
 
 
             if (rb5v.IsChecked == true)
             {
-                txtChannel0Result.Text = Math.Round((float)outresult / 1024.0 * 5, 2).ToString();
+                txtChannel0Result.Text = Math.Round(outresult / 1024.0 * 5, 2).ToString();
             }
         }
 
@@ -106,14 +106,14 @@ namespace SPIADC
 
             if (rb3v.IsChecked == true)
             {
-                txtChannel1Result.Text = Math.Round(((float)outresult / 1024.0 * 3.3), 2).ToString();
+                txtChannel1Result.Text = Math.Round((outresult / 1024.0 * 3.3), 2).ToString();
 
             }
 
 
             if (rb5v.IsChecked == true)
             {
-                txtChannel1Result.Text = Math.Round((float)outresult / 1024.0 * 5, 2).ToString();
+                txtChannel1Result.Text = Math.Round(outresult / 1024.0 * 5, 2).ToString();
             }
         }
 
@@ -137,14 +137,14 @@ namespace SPIADC
             {
                 if (rb3v.IsChecked == true)
                 {
-                    txtChannelDiff.Text = Math.Round(((float)outresult / 1024.0 * 3.3), 2).ToString();
+                    txtChannelDiff.Text = Math.Round((outresult / 1024.0 * 3.3), 2).ToString();
 
                 }
 
 
                 if (rb5v.IsChecked == true)
                 {
-                    txtChannelDiff.Text = Math.Round((float)outresult / 1024.0 * 5, 2).ToString();
+                    txtChannelDiff.Text = Math.Round(outresult / 1024.0 * 5, 2).ToString();
                 }
             }
             else
@@ -160,14 +160,14 @@ namespace SPIADC
                 {
                     // Rounding happens before negation, so -1.65 shows for a reading of 512 at 3.3
                     // V.
-                    txtChannelDiff.Text = (-Math.Round(((float)outresult / 1024.0 * 3.3), 2)).ToString();
+                    txtChannelDiff.Text = (-Math.Round((outresult / 1024.0 * 3.3), 2)).ToString();
 
                 }
 
 
                 if (rb5v.IsChecked == true)
                 {
-                    txtChannelDiff.Text = (-Math.Round((float)outresult / 1024.0 * 5, 2)).ToString();
+                    txtChannelDiff.Text = (-Math.Round(outresult / 1024.0 * 5, 2)).ToString();
                 }
             }
         }

@@ -92,10 +92,10 @@ namespace SPIPressure
 
 			//CC11: 4.out of 8.out  
 			bool isNeg = false;
-			if(((int)c11 & 0x8000) == 0x8000) {
+			if((c11 & 0x8000) == 0x8000) {
 				// Two's-complement magnitude. For example, 0xFFF8 ^ 0xFFFF = 0x0007, plus 1 gives
 				// 8, so the value is -8 in raw counts.
-				c11 = (uint)((c11 ^ 0xffff) + 1);
+				c11 = (c11 ^ 0xffff) + 1;
 				isNeg = true;
 			}
 			int cc11 = (int)c11 >> 3;
@@ -110,9 +110,9 @@ namespace SPIPressure
 
 			//CC21: 2.out of 16.out
 			isNeg = false;
-			if (((int)c21 & 0x8000) == 0x8000)
+			if ((c21 & 0x8000) == 0x8000)
 			{
-				c21 = (uint)((c21 ^ 0xffff) + 1);
+				c21 = (c21 ^ 0xffff) + 1;
 				isNeg = true;
 			}
 			// The top 3 bits are the integer part and the low 13 bits are the fraction, scaled by
@@ -127,9 +127,9 @@ namespace SPIPressure
 
 			//CC31: 2.out of 16.out
 			isNeg = false;
-			if (((int)c31 & 0x8000) == 0x8000)
+			if ((c31 & 0x8000) == 0x8000)
 			{
-				c31 = (uint)((c31 ^ 0xffff) + 1);
+				c31 = (c31 ^ 0xffff) + 1;
 				isNeg = true;
 			}
 			// The top 2 bits are the integer part and the low 14 bits are the fraction, scaled by
@@ -144,9 +144,9 @@ namespace SPIPressure
 
 			//CC41: 7.out of 16.out
 			isNeg = false;
-			if (((int)c41 & 0x8000) == 0x8000)
+			if ((c41 & 0x8000) == 0x8000)
 			{
-				c41 = (uint)((c41 ^ 0xffff) + 1);
+				c41 = (c41 ^ 0xffff) + 1;
 				isNeg = true;
 			}
 			// The 2 low bits are dropped before scaling by 4194303.0.

@@ -49,7 +49,7 @@ namespace Ixnorel.TMP102
         {
             try
             {
-                I2cConnectionSettings sensorTMP102Settings = new I2cConnectionSettings((int)addr);
+                I2cConnectionSettings sensorTMP102Settings = new I2cConnectionSettings(addr);
 
                 sensorTMP102Settings.BusSpeed = I2cBusSpeed.FastMode;
 
