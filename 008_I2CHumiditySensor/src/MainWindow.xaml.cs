@@ -8,9 +8,6 @@ using Ixnorel.SHTC3;
 
 namespace I2CHumiditySensor
 {
-    using System.Windows;
-    using Ixnorel.SHTC3;
-    using System.Threading;
     using System.Windows.Threading;
 
     public partial class MainWindow : Window

@@ -75,14 +75,14 @@ namespace Weather1
 
             // Sending the model id with the registration allows the provisioning service to route
             // the device by its model.
-            var data2 = new ProvisioningRegistrationAdditionalData
+            var additionalData = new ProvisioningRegistrationAdditionalData
             {
                 JsonData = $"{{ \"modelId\": \"{ModelId}\" }}"
             };
 
             // The device id and hub come from the registration result, not from local settings, so
             // they may differ from the configured id.
-            DeviceRegistrationResult result = await provClient.RegisterAsync(data2);
+            DeviceRegistrationResult result = await provClient.RegisterAsync(additionalData);
 
             // Uses the same symmetric key as provisioning. This assumes an individual enrollment,
             // where the device key is used directly.
