@@ -29,8 +29,8 @@ namespace I2CTempSensor
         /// </summary>
         private async void TempSetup()
         {
-            var tmp102_temp = new I2cConnectionSettings(TEMP_TMP102_ADDR);
-            tmp102_temp.BusSpeed = I2cBusSpeed.StandardMode;
+            var tmp102Settings = new I2cConnectionSettings(TEMP_TMP102_ADDR);
+            tmp102Settings.BusSpeed = I2cBusSpeed.StandardMode;
 
             string aqs = I2cDevice.GetDeviceSelector("I2C1");
 
@@ -43,7 +43,7 @@ namespace I2CTempSensor
             }
 
             // Only the first controller matching "I2C1" is used.
-            I2CTemp = await I2cDevice.FromIdAsync(dis[0].Id, tmp102_temp);  // Create an I2cDevice with our selected bus controller and I2C settings
+            I2CTemp = await I2cDevice.FromIdAsync(dis[0].Id, tmp102Settings);  // Create an I2cDevice with our selected bus controller and I2C settings
 
             if (I2CTemp == null)   // In the case I2c is not enabled or is being used by another task
             {
@@ -77,21 +77,21 @@ namespace I2CTempSensor
             byte LSB = ReadBuffer[1];
             int LSB1 = LSB >> 4;
 
-            int AddTemporary = MSB1 + LSB1;
+            int IntTemp = MSB1 + LSB1;
 
             /* To check if the temperature is negative.
              * The 12-bit reading is stored in binary as two's complement 
              * For negative numbers the most significant bit of the 12-bit value is always 1. */
-            if ((AddTemporary & 0x800) == 0x800)
+            if ((IntTemp & 0x800) == 0x800)
             {
                 // Two's-complement negation within 12 bits: 0xE70 (3696) gives (0xE70 ^ 0xFFF) + 1
                 // = 0x190 (400), so the result is -400.
-                AddTemporary = (AddTemporary ^ 0xFFF) + 1;
-                AddTemporary = -AddTemporary;
+                IntTemp = (IntTemp ^ 0xFFF) + 1;
+                IntTemp = -IntTemp;
             }
 
             // Each step is 0.0625 C, so 400 becomes 25.0 C and -400 becomes -25.0 C.
-            double tempinC = Convert.ToDouble(AddTemporary) * 0.0625; // Conversion done according to data sheet
+            double tempinC = Convert.ToDouble(IntTemp) * 0.0625; // Conversion done according to data sheet
 
             // 25.0 C gives 77.0 F.
             double tempinF = tempinC * 9 / 5 + 32;                  // Calculate Temperature in Farenheit

@@ -57,36 +57,36 @@ namespace SPIPressure
 
 			// Pressure inquiry commands and dummy bytes
 			// Note, there should be a gap between the requests and results. ADC to DMA and back = 1s of microseconds
-			byte[] pressureReq = { 0x88, 0x00, 0x8a, 0x00, 0x8c, 0x00, 0x8e, 0x00, 0x90, 0x00, 0x92, 0x00, 0x94, 0x00, 0x96, 0x00, 0x00 };
-			byte[] pressureRsp = new byte[17];
+			byte[] coefficientReq = { 0x88, 0x00, 0x8a, 0x00, 0x8c, 0x00, 0x8e, 0x00, 0x90, 0x00, 0x92, 0x00, 0x94, 0x00, 0x96, 0x00, 0x00 };
+			byte[] coefficientRsp = new byte[17];
 
-			byte[] temperatureReq = { 0b00100100, 0x00 };   //Reg  11 (36-46) of T address, read
-			byte[] temperatureRsp = new byte[2];
+			byte[] conversionReq = { 0b00100100, 0x00 };   // Start a pressure/temp conversion
+			byte[] conversionRsp = new byte[2];
 
-			byte[] coefficientReq = { 0x80, 0x00, 0x82, 0x00, 0x84, 0x00, 0x86, 0x00, 0x00 };
-			byte[] coefficientRsp = new byte[9];
+			byte[] pressureReq = { 0x80, 0x00, 0x82, 0x00, 0x84, 0x00, 0x86, 0x00, 0x00 };
+			byte[] pressureRsp = new byte[9];
 
             // These transfers run in this order, with the pause before the last one.
-            myPressureSensor.TransferFullDuplex(pressureReq, pressureRsp);
-            myPressureSensor.TransferFullDuplex(temperatureReq, temperatureRsp);
+            myPressureSensor.TransferFullDuplex(coefficientReq, coefficientRsp);
+            myPressureSensor.TransferFullDuplex(conversionReq, conversionRsp);
             // This blocks the UI thread for 50 ms.
             System.Threading.Thread.Sleep(50);		//ADC/DMA and SPI communication
-            myPressureSensor.TransferFullDuplex(coefficientReq, coefficientRsp);
+            myPressureSensor.TransferFullDuplex(pressureReq, pressureRsp);
 
 
-            //-- unpack the Pressure binary values --
+            //-- unpack the coefficient binary values --
             //--------------------------
             //-- extract bytes into binary) --
 
-            UInt32 c11 = ((uint)pressureRsp[1] << 8 | (uint)pressureRsp[3]);
+            UInt32 c11 = ((uint)coefficientRsp[1] << 8 | (uint)coefficientRsp[3]);
 			// Each command byte is followed by a dummy byte, and the data clocks back during the
 			// dummy, so only the odd indices hold data.
-			UInt32 c21 = ((uint)pressureRsp[5] << 8 | (uint)pressureRsp[7]);
-			UInt32 c31 = ((uint)pressureRsp[9] << 8 | (uint)pressureRsp[11]);
-			UInt32 c41 = ((uint)pressureRsp[13] << 8 | (uint)pressureRsp[15]);
+			UInt32 c21 = ((uint)coefficientRsp[5] << 8 | (uint)coefficientRsp[7]);
+			UInt32 c31 = ((uint)coefficientRsp[9] << 8 | (uint)coefficientRsp[11]);
+			UInt32 c41 = ((uint)coefficientRsp[13] << 8 | (uint)coefficientRsp[15]);
 			// The shift by 6 keeps the top 10 of 16 bits, so the range is 0 to 1023.
-			UInt32 rawTemp = ((uint)coefficientRsp[5] << 8 | (uint)coefficientRsp[7]) >> 6;
-			UInt32 rawPressure = ((uint)coefficientRsp[1] << 8 | (uint)coefficientRsp[3]) >> 6; // RAW DATA is FINAL
+			UInt32 rawTemp = ((uint)pressureRsp[5] << 8 | (uint)pressureRsp[7]) >> 6;
+			UInt32 rawPressure = ((uint)pressureRsp[1] << 8 | (uint)pressureRsp[3]) >> 6; // RAW DATA is FINAL
 
 			//-- convert from 2's complement --
 
